@@ -1,0 +1,17 @@
+namespace ralvoZa {
+    /// <summary>
+    /// Setup hours per order and machine; the changeover class gives hours between a pair of
+    /// orders.
+    /// </summary>
+    internal class SetupTime {
+        public int OrderId { get; set; }
+        public int MachineId { get; set; }
+        public double SetupTimeInHours { get; set; }
+    }
+
+    internal class ChangeOverSetupTime {
+        public int FromOrderId { get; set; }
+        public int ToOrderId { get; set; }
+        public double SetupTimeInHours { get; set; }
+    }
+}
