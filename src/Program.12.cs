@@ -1,8 +1,6 @@
 using System;
 using System.ServiceModel;
 using ralvoZa;
-using ralvoZa.JSONModels;
-using LostNFoundDataService;
 using SolverFoundation.Plugin.LpSolve;
 using Microsoft.SolverFoundation.Common;
 using Microsoft.SolverFoundation.Services;

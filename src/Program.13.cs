@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data.Entity.ModelConfiguration.Conventions;
-using MachineOptimization.Model;
 
 using LostNFoundServer;
-using AppServer;
-using AppServiceInterface;
 
 using Microsoft.SolverFoundation.Common;
 using Microsoft.SolverFoundation.Solvers;
@@ -17,7 +14,7 @@ namespace ralvoZa
     /// consecutive periods, solves it with lp_solve and prints the schedule. Per machine, periods
     /// run back to back, so each period starts where the previous one ended.
     /// </summary>
-    class Program
+    partial class Program
     {
         //MachineOptimizationWithSetuptime3 has no overlap along periods
         private static void RunMachineOptimizationWithSetuptime3()

@@ -5,7 +5,6 @@ using Microsoft.SolverFoundation.Common;
 using Microsoft.SolverFoundation.Services;
 using Microsoft.SolverFoundation.Solvers;
 using System.Linq;
-using ralvoZa.Service;
 using SolverFoundation.Plugin.LpSolve;
 
 namespace ralvoZa

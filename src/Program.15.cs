@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace ralvoZa
 {
-    internal class Program
+    internal partial class Program
     {
         private static void RunRealModel2()
         {

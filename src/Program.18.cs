@@ -11,9 +11,6 @@ using System.Data.Sql;
 using System.ServiceModel;
 using System.Timers;
 using System.Net.Sockets;
-using lostNFoundServerInterface;
-using lostNFoundServer;
-using lostNFoundServerDB;
 
 
 

@@ -1,6 +1,5 @@
 using SolverFoundation.Plugin.LpSolve;
 
-using lostNFoundServerLib;
 
 using Microsoft.SolverFoundation.Common;
 

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
 using LostNFoundServer;
-using LostNFoundServer.DbModels;
-using LostNFoundServer.Util;
 
 using Microsoft.SolverFoundation.Common;
 using Microsoft.SolverFoundation.Services;
@@ -16,7 +14,7 @@ using SimplexSolverParams = Microsoft.SolverFoundation.Solvers.SimplexSolverPara
 
 namespace ralvoZa
 {
-    class Program
+    partial class Program
     {
         /// <summary>
         /// Builds and solves one planning model. Each machine has L consecutive periods, each

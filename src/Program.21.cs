@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.ServiceModel;
-using LostNFound;
-using LNFDataProvider;
 using System.Collections.Generic;
 using SolverFoundation.Plugin.LpSolve;
 using Microsoft.SolverFoundation.Solvers;

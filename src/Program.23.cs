@@ -15,7 +15,7 @@ namespace ralvoZa {
     /// Console scheduling experiments: an exact MIP model and two genetic-algorithm runs that print
     /// a day-by-day machine grid.
     /// </summary>
-    internal class Program {
+    internal partial class Program {
         /// <summary>
         /// Exact model with one binary per machine, order and day; each machine runs at most one
         /// order per day and every order gets exactly its quantity in machine-days.

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
 using System.Data.Entity;
-using Microsoft.Solver.Foundation.Solvers;
-using Microsoft.Solver.Foundation.Services;
 
 namespace ralvoZa
 {

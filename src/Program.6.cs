@@ -1,8 +1,4 @@
 using LostNFoundServer;
-using LostNFoundServer.InitializeProductionCommand;
-using LostNFoundServer.PartialSchedulingCommand;
-using LostNFoundServer.ScheduleCommand;
-using Microsoft.Solver.Foundation.Services;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;

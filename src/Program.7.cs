@@ -4,7 +4,7 @@ using System.Data.Entity;
 using System.Linq;
 using System.ServiceModel;
 using System.ServiceModel.Description;
-using IxraTixServer;
+using LostNFoundServer;
 
 namespace ralvoZa
 {

@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace ralvoZa
 {
-  class Program
+  partial class Program
   {
     static void RunMachineOptimization2()
     {

@@ -8,10 +8,4 @@ namespace ralvoZa {
         public int MachineId { get; set; }
         public double SetupTimeInHours { get; set; }
     }
-
-    internal class ChangeOverSetupTime {
-        public int FromOrderId { get; set; }
-        public int ToOrderId { get; set; }
-        public double SetupTimeInHours { get; set; }
-    }
 }

@@ -1,0 +1,6 @@
+namespace ralvoZa.Tests
+{
+    public class GeneticAlgorithmTests
+    {
+    }
+}
