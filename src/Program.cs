@@ -20,6 +20,13 @@ namespace ralvoZa
 
         static void Main(string[] args)
         {
+            if (args.Length > 0)
+            {
+                // A part is started by its method name; Main2 gets the remaining arguments.
+                var part = typeof(Program).GetMethod(args[0], System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+                part.Invoke(null, part.GetParameters().Length > 0 ? new object[] { args.Skip(1).ToArray() } : null);
+                return;
+            }
 
 
 
