@@ -283,7 +283,7 @@ namespace ralvoZa
                     d = rand.NextDouble();
                     LineEfficiency le1 = new LineEfficiency
                     {
-                        Line = listAssemblyLines[1],
+                        Line = listAssemblyLines[i],
                         Efficiency = 0.7 + d * 0.3
                     };
                     lnfContext.LineEfficiency.Add(le1);
@@ -291,7 +291,7 @@ namespace ralvoZa
                     d = rand.NextDouble();
                     LineEfficiency le2 = new LineEfficiency
                     {
-                        Line = listAssemblyLines[1],
+                        Line = listAssemblyLines[i],
                         Efficiency = 0.7 + d * 0.3
                     };
                     lnfContext.LineEfficiency.Add(le2);
