@@ -1,0 +1,36 @@
+using Xunit;
+
+namespace ralvoZa.Tests
+{
+    public class SolverTests
+    {
+        // J3: a scheduling model on the lp_solve plug-in, solved to its known optimum.
+        [Fact]
+        public void RealModel3ReachesItsOptimum()
+        {
+            string output = ProgramStart.Run("RunRealModel3");
+
+            Assert.Contains("Optimal solution found!", output);
+            Assert.Contains("Goal is: 31", output);
+        }
+
+        // J4: the Solver Foundation examples.
+        [Fact(Skip = "Program.8.cs comes in with the data model")]
+        public void ExamplesPrintTheirOptima()
+        {
+            string lp = ProgramStart.Run("TestLPSolver");
+            Assert.Contains("vz: 3500, sa: 2000", lp);
+            Assert.Contains("92500", lp);
+
+            string mip = ProgramStart.Run("TestMIPSolver");
+            Assert.StartsWith("Optimal", mip);
+            Assert.Contains("Project 0 is  selected.", mip);
+            Assert.Contains("Project 1 is not  selected.", mip);
+            Assert.Contains("Project 2 is  selected.", mip);
+            Assert.Contains("Project 3 is  selected.", mip);
+            Assert.Contains("Project 4 is not  selected.", mip);
+            Assert.Contains("profit is: $3.4 million.", mip);
+            Assert.Contains("expenditure is: $20 million.", mip);
+        }
+    }
+}
