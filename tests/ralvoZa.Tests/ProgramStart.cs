@@ -14,7 +14,6 @@ namespace ralvoZa.Tests
         {
             var program = typeof(GAProcessor2<>).Assembly.GetType("ralvoZa.Program");
             var flags = BindingFlags.Static | BindingFlags.NonPublic;
-            // Until Main is in the build, the part is called directly.
             var main = program.GetMethod("Main", flags);
             var output = new StringWriter();
             var oldOut = Console.Out;
@@ -23,10 +22,7 @@ namespace ralvoZa.Tests
             Console.SetIn(new StringReader("\n\n\n"));
             try
             {
-                if (main != null)
-                    main.Invoke(null, new object[] { args });
-                else
-                    program.GetMethod(args[0], flags).Invoke(null, null);
+                main.Invoke(null, new object[] { args });
             }
             finally
             {
