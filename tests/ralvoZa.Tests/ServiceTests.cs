@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.ExceptionServices;
 using System.ServiceModel;
+using System.Threading;
 using LostNFoundServer;
 using Xunit;
 
@@ -17,6 +19,21 @@ namespace ralvoZa.Tests
 
         [Fact]
         public void HostedServicesAnswerFromTheirInput()
+        {
+            // Mono's ServiceHost leaves a finished transaction scope on the thread that opens it,
+            // so the hosts get a thread of their own and later tests can still open connections.
+            ExceptionDispatchInfo failure = null;
+            var thread = new Thread(() => {
+                try { HostAndCall(); }
+                catch (Exception e) { failure = ExceptionDispatchInfo.Capture(e); }
+            });
+            thread.Start();
+            thread.Join();
+            if (failure != null)
+                failure.Throw();
+        }
+
+        static void HostAndCall()
         {
             // Both hosts are opened from App.config the way Main opens them.
             var planning = new ServiceHost(typeof(AdvancedPlanning));
