@@ -14,6 +14,13 @@ namespace ralvoZa.Tests
             Assert.Contains("Goal is: 31", output);
         }
 
+        // RunRealModel2's own rows leave no feasible plan: the solver must not call it optimal.
+        [Fact]
+        public void InfeasibleModelIsNotReportedOptimal()
+        {
+            Assert.Contains("Not optimal solution found!", ProgramStart.Run("RunRealModel2"));
+        }
+
         // J4: the Solver Foundation examples.
         [Fact]
         public void ExamplesPrintTheirOptima()
