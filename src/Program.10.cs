@@ -224,22 +224,22 @@ namespace ralvoZa
         		
 				
 			// Finish time must before orders delivery time
+			var largeNumber = orders.Select(order => order.DeliveryDay).Max() * 2;
 			for (var j = 0; j < noOfMachines; j++)
 			{
 				for (var k = 0; k < noOfPeriods; k++)
 				{
 					solver.AddRow("deliveryRow(" + j + "," + k + ")", out deliveryRow[j, k]);
-					solver.SetBounds(deliveryRow[j, k], 0, Microsoft.SolverFoundation.Common.Rational.PositiveInfinity);
+					solver.SetBounds(deliveryRow[j, k], -largeNumber, Microsoft.SolverFoundation.Common.Rational.PositiveInfinity);
 
-					// This row reads sum(DeliveryDay * y) - w >= 0. When one order holds the
-					// period, the period must end by that order's delivery day. If no order holds
-					// it, w <= 0 must hold. Every w is bounded below by its machine's ready day,
-					// which is positive for all machines here, so with this data each machine
-					// period must carry exactly one order.
+					// This row reads sum((DeliveryDay - largeNumber) * y) - w >= -largeNumber.
+					// When one order holds the period, the period must end by that order's
+					// delivery day. If no order holds it, w <= largeNumber must hold, twice the
+					// latest delivery day, so a machine period may stay empty.
 					solver.SetCoefficient(deliveryRow[j, k], wVar[j, k], -1);
 					for (var i = 0; i < noOfOrders; i++)
 					{
-						solver.SetCoefficient(deliveryRow[j, k], yVar[i, j, k], orders[i].DeliveryDay);
+						solver.SetCoefficient(deliveryRow[j, k], yVar[i, j, k], orders[i].DeliveryDay - largeNumber);
 					}
 
 				}

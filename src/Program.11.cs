@@ -261,19 +261,21 @@ namespace ralvoZa
             }
 
             //Create deliveryRows
+            double largeNumber = orders.Select(order => order.DeliveryDay).Max() * 2;
             for (int k = 0; k < machineNum; k++)
             {
                 for (int j = 0; j < periodNum; j++)
                 {
                     // When order i runs in this period, the period must end by that order's
                     // DeliveryDay. Because noOverlapRow allows only one y per period, the sum
-                    // picks out that single order's due day.
+                    // picks out that single order's due day. A period with no order is only
+                    // capped at largeNumber, twice the latest delivery day.
                     solver.AddRow("deliveryRow(" + k + "," + j + ")", out deliveryRows[k, j]);
-                    solver.SetBounds(deliveryRows[k, j], 0, Rational.PositiveInfinity);
+                    solver.SetBounds(deliveryRows[k, j], -largeNumber, Rational.PositiveInfinity);
                     solver.SetCoefficient(deliveryRows[k, j], w[k, j], -1);
                     for (int i = 0; i < taskNum; i++)
                     {
-                        solver.SetCoefficient(deliveryRows[k, j], y[i, k, j], orders[i].DeliveryDay);
+                        solver.SetCoefficient(deliveryRows[k, j], y[i, k, j], orders[i].DeliveryDay - largeNumber);
                     }
                 }
             }

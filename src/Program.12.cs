@@ -250,17 +250,18 @@ namespace ralvoZa
 
             //end at delivery date
             var deliveryRow = new int[machineNumber, periodNumber];
+            var largeNumber = orders.Select(order => order.DeliveryDay).Max() * 2;
             for (int j = 0; j < machineNumber; j++)
                 for (int k = 0; k < periodNumber; k++)
                 {
                     solver.AddRow("deliveryRow(" + j + "," + k + ")", out deliveryRow[j, k]);
-                    solver.SetBounds(deliveryRow[j, k], 0, Rational.PositiveInfinity);
+                    solver.SetBounds(deliveryRow[j, k], -largeNumber, Rational.PositiveInfinity);
                     //- w(j,k)
                     solver.SetCoefficient(deliveryRow[j, k], w[j, k], -1);
                     for (int i = 0; i < orderNumber; i++)
                     {
-                        //+ d(i)y(i,j,k)
-                        solver.SetCoefficient(deliveryRow[j, k], y[i, j, k], orders[i].DeliveryDay);
+                        //+ (d(i) - largeNumber)y(i,j,k), so an empty period is only capped at largeNumber
+                        solver.SetCoefficient(deliveryRow[j, k], y[i, j, k], orders[i].DeliveryDay - largeNumber);
                     }
                 }
 

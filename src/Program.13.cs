@@ -337,20 +337,21 @@ namespace ralvoZa
 
             // ( 4 ): Tasks delivered on time.
             int[,] deliveryRow = new int[MACHINE_COUNT, PERIOD_COUNT];
+            double largeNumber = eOrders.Select(order => order.DeliveryDay).Max() * 2;
             for (int machine = 0; machine < MACHINE_COUNT; ++machine)
             {
                 for (int period = 0; period < PERIOD_COUNT; ++period)
                 {
                     solver.AddRow("deliveryRow(" + machine + "," + period + ")", out deliveryRow[machine, period]);
-                    // Row reads sum(y*DeliveryDay) - w >= 0. Since at most one y is 1, the running
-                    // order must finish by its delivery day. A period with no order running leaves
-                    // -w >= 0.
-                    solver.SetBounds(deliveryRow[machine, period], 0, Rational.PositiveInfinity);
+                    // Row reads sum(y*(DeliveryDay - largeNumber)) - w >= -largeNumber. Since at
+                    // most one y is 1, the running order must finish by its delivery day. A period
+                    // with no order running leaves w <= largeNumber, twice the latest delivery day.
+                    solver.SetBounds(deliveryRow[machine, period], -largeNumber, Rational.PositiveInfinity);
 
                     solver.SetCoefficient(deliveryRow[machine, period], Variable_w[machine, period], -1);
                     for (int order = 0; order < ORDER_COUNT; ++order)
                     {
-                        solver.SetCoefficient(deliveryRow[machine, period], Variable_y[order, machine, period], eOrders[order].DeliveryDay);
+                        solver.SetCoefficient(deliveryRow[machine, period], Variable_y[order, machine, period], eOrders[order].DeliveryDay - largeNumber);
                     }
                 }
             }

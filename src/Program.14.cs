@@ -608,18 +608,21 @@ namespace ralvoZa
 
             #region cs8
 
+            double largeNumber = orders.Select(order => order.DeliveryDay).Max() * 2;
+
             for (int rMachine = 0; rMachine < machineNum; rMachine++)
             {
                 for (int t = 0; t < workingDays; t++)
                 {
                     var cs = solver.AddRow("deliveryRow(" + rMachine + "," + t + ")", out deliveryRow[rMachine, t]);
-                    // sum of delivery day times y minus w >= 0, so the end time must not pass the
-                    // delivery day of the order running that day.
-                    solver.SetBounds(deliveryRow[rMachine, t], 0, Rational.PositiveInfinity);
+                    // sum of (delivery day - largeNumber) times y minus w >= -largeNumber, so the
+                    // end time must not pass the delivery day of the order running that day. An
+                    // idle day only caps it at largeNumber, twice the latest delivery day.
+                    solver.SetBounds(deliveryRow[rMachine, t], -largeNumber, Rational.PositiveInfinity);
                     solver.SetCoefficient(deliveryRow[rMachine, t], w[rMachine, t], -1);
                     for (int kOrder = 0; kOrder < ordersNum; kOrder++)
                     {
-                        solver.SetCoefficient(deliveryRow[rMachine, t], y[kOrder, rMachine, t], orders[kOrder].DeliveryDay);
+                        solver.SetCoefficient(deliveryRow[rMachine, t], y[kOrder, rMachine, t], orders[kOrder].DeliveryDay - largeNumber);
                     }
                 }
             }
@@ -724,23 +727,24 @@ namespace ralvoZa
                             {
                                 var cs = solver.AddRow("twoOneIsOneRow(" + kp + "," + koh + "," + rMachine + "," + t + ")",
                                     out twoOneIsOneRow[kp, koh, rMachine, t]);
-                                // lambda plus all other y on day t and day t-1 must reach 1. When
-                                // kp runs on day t and koh on day t-1, cs6 sets the other y to 0,
-                                // which forces lambda to 1.
-                                solver.SetBounds(twoOneIsOneRow[kp, koh, rMachine, t], 1, Rational.PositiveInfinity);
+                                // lambda minus y[kp,t] and y[koh,t-1], plus all other y on day t
+                                // and day t-1, must reach -1 (0 on day 0). When kp runs on day t
+                                // and koh on day t-1, cs6 sets the other y to 0, which forces
+                                // lambda to 1. Any other day pair, idle days included, forces
+                                // nothing, and cs11 keeps lambda at 0.
+                                solver.SetBounds(twoOneIsOneRow[kp, koh, rMachine, t], t > 0 ? -1 : 0, Rational.PositiveInfinity);
                                 solver.SetCoefficient(twoOneIsOneRow[kp, koh, rMachine, t],
                                     lambda[kp, koh, rMachine, t],
                                     1);
                                 for (int l = 0; l < ordersNum; l++)
                                 {
-                                    if (l != kp)
-                                        solver.SetCoefficient(twoOneIsOneRow[kp, koh, rMachine, t],
-                                            y[l, rMachine, t],
-                                            1);
-                                    if (l != koh && t > 0)
+                                    solver.SetCoefficient(twoOneIsOneRow[kp, koh, rMachine, t],
+                                        y[l, rMachine, t],
+                                        l != kp ? 1 : -1);
+                                    if (t > 0)
                                     {
                                         solver.SetCoefficient(
-                                            twoOneIsOneRow[kp, koh, rMachine, t], y[l, rMachine, t - 1], 1);
+                                            twoOneIsOneRow[kp, koh, rMachine, t], y[l, rMachine, t - 1], l != koh ? 1 : -1);
 
                                     }
                                 }

@@ -699,6 +699,7 @@ namespace ralvoZa
 
             // Set function 13
             // Due dates constraint
+            double largeNumber = orders.Select(order => order.DeliveryDay).Max() * 2;
             for (int machineIndex = 0; machineIndex < numberOfSteps; machineIndex++)
             {
                 for (int periodIndex = 0; periodIndex < numberOfPeriods; periodIndex++)
@@ -706,9 +707,9 @@ namespace ralvoZa
                     Model.AddRow("deliveryRow(" + machineIndex + "," + periodIndex + ")",
                         out deliveryRowMatrix[machineIndex, periodIndex]);
 
-                    // f
+                    // f; an empty period is only capped at largeNumber
                     Model.SetBounds(deliveryRowMatrix[machineIndex, periodIndex],
-                        0,
+                        -largeNumber,
                         Rational.PositiveInfinity);
                     // w
                     Model.SetCoefficient(deliveryRowMatrix[machineIndex, periodIndex],
@@ -721,7 +722,7 @@ namespace ralvoZa
                         Model.SetCoefficient(deliveryRowMatrix[machineIndex, periodIndex],
                             //  f = w-D
                             yMatrix[taskIndex, machineIndex, periodIndex],
-                            orders[taskIndex].DeliveryDay);
+                            orders[taskIndex].DeliveryDay - largeNumber);
                     }
                 }
             }
@@ -854,11 +855,12 @@ namespace ralvoZa
                                 Model.AddRow(
                                     "twoOneIsOneRow(" + taskIndex + "," + nextTaskIndex + "," + machineIndex + "," +
                                     periodIndex + ")", out twoOneIsOneRowMatrix[taskIndex, nextTaskIndex, machineIndex, periodIndex]);
-                                // z plus the other y in period t and period t-1 must reach at
-                                // least 1, which pushes z to 1 when both orders are placed and
-                                // nothing else is.
+                                // z minus the two placed y plus the other y in period t and
+                                // period t-1 must reach at least -1 (0 in period 0), which pushes
+                                // z to 1 when both orders are placed and nothing else is; an
+                                // empty period pushes nothing.
                                 Model.SetBounds(twoOneIsOneRowMatrix[taskIndex, nextTaskIndex, machineIndex, periodIndex],
-                                    1,
+                                    periodIndex > 0 ? -1 : 0,
                                     Rational.PositiveInfinity);
 
                                 Model.SetCoefficient(twoOneIsOneRowMatrix[taskIndex, nextTaskIndex, machineIndex, periodIndex], 
@@ -866,20 +868,14 @@ namespace ralvoZa
                                     1);
                                 for (int thirdTaskIndex = 0; thirdTaskIndex < numberOfTasks; thirdTaskIndex++)
                                 {
-                                    if (thirdTaskIndex != taskIndex)
+                                    Model.SetCoefficient(twoOneIsOneRowMatrix[taskIndex, nextTaskIndex, machineIndex, periodIndex],
+                                        yMatrix[thirdTaskIndex, machineIndex, periodIndex],
+                                        thirdTaskIndex != taskIndex ? 1 : -1);
+
+                                    if (periodIndex > 0)
                                     {
                                         Model.SetCoefficient(twoOneIsOneRowMatrix[taskIndex, nextTaskIndex, machineIndex, periodIndex],
-                                            yMatrix[thirdTaskIndex, machineIndex, periodIndex],
-                                            1);
-                                    }
-
-                                    if (thirdTaskIndex != nextTaskIndex)
-                                    {
-                                        if (periodIndex > 0)
-                                        {
-                                            Model.SetCoefficient(twoOneIsOneRowMatrix[taskIndex, nextTaskIndex, machineIndex, periodIndex],
-                                                yMatrix[thirdTaskIndex, machineIndex, periodIndex - 1], 1);
-                                        }
+                                            yMatrix[thirdTaskIndex, machineIndex, periodIndex - 1], thirdTaskIndex != nextTaskIndex ? 1 : -1);
                                     }
                                 }
                             }

@@ -606,12 +606,12 @@ namespace ralvoZa
                             if (i != i_next)
                             {
                                 // Forces r(i,i_next) to 1 when i follows i_next on the machine.
-                                // The y(i,k) and y(i_next,k-1) terms are cancelled by the loop
-                                // below, leaving 2r + (other orders in k) + (other orders in k-1)
-                                // >= 1. With every other y at 0 this gives r >= 1/2, so binary r
-                                // must be 1.
+                                // The row reads 2r - y(i,k) - y(i_next,k-1) + (other orders in k)
+                                // + (other orders in k-1) >= -1. With both y at 1 and every other
+                                // y at 0 this gives r >= 1/2, so binary r must be 1; an idle
+                                // period on either side forces nothing.
                                 lpSolvingModel.AddRow("twoOneIsOneRow(" + i + "," + i_next + "," + j + "," + k + ")", out twoOneIsOneRow[i, i_next, j, k]);
-                                lpSolvingModel.SetBounds(twoOneIsOneRow[i, i_next, j, k], 0, Microsoft.SolverFoundation.Common.Rational.PositiveInfinity);
+                                lpSolvingModel.SetBounds(twoOneIsOneRow[i, i_next, j, k], -1, Microsoft.SolverFoundation.Common.Rational.PositiveInfinity);
                                 lpSolvingModel.SetCoefficient(twoOneIsOneRow[i, i_next, j, k], rIndex[i, i_next, j, k], 2);
                                 lpSolvingModel.SetCoefficient(twoOneIsOneRow[i, i_next, j, k], yIndex[i, j, k], -1);
                                 lpSolvingModel.SetCoefficient(twoOneIsOneRow[i, i_next, j, k], yIndex[i_next, j, k - 1], -1);
@@ -706,13 +706,12 @@ namespace ralvoZa
                         {
                             for (int i_next = 0; i_next < orderNumber; i_next++)
                             {
-                                // This reads the r entry for every pair, including i == i_next.
-                                // For such pairs the lookup finds no setup pair, gives 0 hours,
-                                // and adds nothing to the printed goal.
+                                // This reads the r entry for every pair, including i == i_next,
+                                // which no row binds; such pairs are not printed.
                                 var rValue = lpSolvingModel.GetValue(rIndex[i, i_next, j, k]);
                                 double changeOverTime = setupTimes.Where(setupTime => setupTime.ToOrderId == orders[i].Id && setupTime.FromOrderId == orders[i_next].Id)
                                     .Select(setupTime => setupTime.SetupTimeInHours).FirstOrDefault();
-                                if (rValue.ToDouble() > 0)
+                                if (i != i_next && rValue.ToDouble() > 0)
                                 {
                                     Console.WriteLine("r(" + i + "," + i_next + "," + j + "," + k + ") = " + rValue.ToDouble() + ", setup time: " + changeOverTime);
                                     // This sum recomputes the objective in hours from the solved r

@@ -12,8 +12,8 @@ namespace ralvoZa {
     partial class Program {
         static void RunModel7()
         {
-            // Number of periods per machine. Every machine-period must hold exactly one order, so
-            // four orders and four periods give four slots per machine.
+            // Number of periods per machine. Every machine-period holds at most one order, so
+            // four periods give four slots per machine.
             const int H = 4;
             // Used both as the big-M in the x–y link and as the cut-off for printing end times.
             // Changing it moves both.
@@ -269,8 +269,7 @@ namespace ralvoZa {
                 for (int d = 0; d < numPeriods; d++)
                 {
                     solver.AddRow("noOverlapRow(" + j + "," + d + ")", out noOverlapRows[j, d]);
-                    // At most one order per machine per period. The delivery row below raises this
-                    // to exactly one in practice.
+                    // At most one order per machine per period.
                     solver.SetBounds(noOverlapRows[j, d], 0, 1);
                     for (int i = 0; i < numOrders; i++)
                     {
@@ -322,20 +321,20 @@ namespace ralvoZa {
 
             //Add deliveryRow
             int[,] deliveryRows = new int[numMachines, numPeriods];
+            double largeNumber = orders.Select(order => order.DeliveryDay).Max() * 2;
             for (int j = 0; j < numMachines; j++)
             {
                 for (int d = 0; d < numPeriods; d++)
                 {
                     solver.AddRow("deliveryRow(" + j + "," + d + ")", out deliveryRows[j, d]);
-                    solver.SetBounds(deliveryRows[j, d], 0, Rational.PositiveInfinity);
-                    // Reads Σ y · DeliveryDay - w >= 0, so a period may not end after the delivery
-                    // day of the order it runs. w is at least the machine's ready day, which is
-                    // above 0 here, so a period with no order scheduled fails this row. Every
-                    // machine must therefore run one order in every period.
+                    solver.SetBounds(deliveryRows[j, d], -largeNumber, Rational.PositiveInfinity);
+                    // Reads Σ y · (DeliveryDay - largeNumber) - w >= -largeNumber, so a period may
+                    // not end after the delivery day of the order it runs. A period with no order
+                    // scheduled is only capped at largeNumber, twice the latest delivery day.
                     solver.SetCoefficient(deliveryRows[j, d], subEndVars[j, d], -1);
                     for (int i = 0; i < numOrders; i++)
                     {
-                        solver.SetCoefficient(deliveryRows[j, d], isScheduledVars[i, j, d], orders[i].DeliveryDay);
+                        solver.SetCoefficient(deliveryRows[j, d], isScheduledVars[i, j, d], orders[i].DeliveryDay - largeNumber);
                     }
                 }
             }

@@ -336,23 +336,24 @@ namespace ralvoZa
                 }
             }
 
+            double largeNumber = orders.Select(order => order.DeliveryDay).Max() * 2;
             for (int j = 0; j < machineCount; j++)
             {
                 for (int k = 0; k < periodCount; k++)
                 {
-                    // This row reads as sum(y * DeliveryDay) - w >= 0, so a machine's period end
-                    // must not pass the delivery day of the order it runs then. If no order runs,
-                    // w must be <= 0, but w's lower bound is the machine ready day, so each
-                    // machine/period needs an order assigned whenever that ready day is above 0.
+                    // This row reads as sum(y * (DeliveryDay - largeNumber)) - w >= -largeNumber,
+                    // so a machine's period end must not pass the delivery day of the order it
+                    // runs then. If no order runs, w must only be <= largeNumber, twice the
+                    // latest delivery day.
                     solver.AddRow("deliveryRow(" + j + "," + k + ")", out deliveryRow[j, k]);
-                    solver.SetBounds(deliveryRow[j, k], 0, Rational.PositiveInfinity);
+                    solver.SetBounds(deliveryRow[j, k], -largeNumber, Rational.PositiveInfinity);
                     solver.SetCoefficient(deliveryRow[j, k], w[j, k], -1);
                     for (int i = 0; i < orderCount; i++)
                     {
                         //sum(y[i,0,k] .. y[i,machineCount - 1, k]), where y=1 means task[i] is done by machine[j], is:
                         //       k / 24 day (from work start) + machineReady -> once completed
                         //must <= deliveryTime[i];
-                        solver.SetCoefficient(deliveryRow[j, k], y[i, j, k], orders[i].DeliveryDay);
+                        solver.SetCoefficient(deliveryRow[j, k], y[i, j, k], orders[i].DeliveryDay - largeNumber);
 
                     }
 

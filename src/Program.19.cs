@@ -806,8 +806,8 @@ namespace ralvoZa
                                 solver.AddRow($"twoOneIsOneRow({j},{k},{m},{t})", out twoOneIsOneRow[j, k, m, t]);
 
                                 // unbound from above
-                                // since rjkmt - yjmt - ykmt-1 is positive
-                                solver.SetBounds(twoOneIsOneRow[j, k, m, t], 0, Rational.PositiveInfinity);
+                                // since 2rjkmt - yjmt - ykmt-1 is at least -1
+                                solver.SetBounds(twoOneIsOneRow[j, k, m, t], -1, Rational.PositiveInfinity);
 
                                 // set the coefficient for rikmt to plus two
                                 solver.SetCoefficient(twoOneIsOneRow[j, k, m, t], r[j, k, m, t], 2);
@@ -943,8 +943,8 @@ namespace ralvoZa
                                     .FirstOrDefault();
 
                                 // r is binary, but the solver can return tiny values. Only values
-                                // above zero are listed and added to the total.
-                                if (nozzleChange.ToDouble() > 0)
+                                // above zero between two jobs are listed and added to the total.
+                                if (i != k && nozzleChange.ToDouble() > 0)
                                 {
                                     Console.WriteLine(
                                         "r(" + i + "," + k + "," + m + "," + t + ") = " + nozzleChange.ToDouble()

@@ -507,10 +507,10 @@ namespace ralvoZa
                             if (i != i2)
                             {
                                 solver.AddRow("twoOneIsOneRow(" + i + "," + i2 + "," + j + "," + k + ")", out twoOneIsOneRow[i, i2, j, k]);
-                                // 2*r2 >= y(i,k) + y(i2,k-1) minus the other orders' y in the same
-                                // two periods. Because each period holds at most one order, r2 is
-                                // forced to 1 when i2 is followed by i.
-                                solver.SetBounds(twoOneIsOneRow[i, i2, j, k], 0, Rational.PositiveInfinity);
+                                // 2*r2 >= y(i,k) + y(i2,k-1) - 1 minus the other orders' y in the
+                                // same two periods. Because each period holds at most one order, r2
+                                // is forced to 1 when i2 is followed by i.
+                                solver.SetBounds(twoOneIsOneRow[i, i2, j, k], -1, Rational.PositiveInfinity);
 
                                 // The factor 2 lets a single r2 cover the case where both y values
                                 // are 1.
@@ -603,7 +603,7 @@ namespace ralvoZa
                 double sum = 0;
                 for (int j = 0; j < M; j++)
                 {
-                    for (int k = 0; k < L; k++)
+                    for (int k = 1; k < L; k++)
                     {
                         for (int i = 0; i < T; i++)
                         {
@@ -612,9 +612,10 @@ namespace ralvoZa
                                 Rational value = solver.GetValue(r2[i, i2, j, k]);
                                 var changeOver = changeOverSetupTimes.Where(setupTime =>
                                     setupTime.ToOrderId == orders[i].Id && setupTime.FromOrderId == orders[i2].Id).Select(setupTime => setupTime.SetupTimeInHours).FirstOrDefault();
-                                // Only changeovers that the solution selects are printed and added
-                                // to the sum, which should match the goal value.
-                                if (value.ToDouble() > 0)
+                                // Only changeovers between two orders that the solution selects
+                                // are printed and added to the sum, which should match the goal
+                                // value.
+                                if (i != i2 && value.ToDouble() > 0)
                                 {
                                     Console.WriteLine("r(" + i + "," + i2 + "," + j + "," + k + ") = " + value.ToDouble() + ", setup time: " + changeOver);
                                     sum += value.ToDouble() * changeOver;

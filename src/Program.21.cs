@@ -438,7 +438,7 @@ namespace ralvoZa
                             if (i != k)
                             {
                                 solver.AddRow("twoOneIsOneRow(" + i + "," + k + "," + j + "," + t + ")", out TwoOneIsOneRows[i, k, j, t]);
-                                solver.SetBounds(TwoOneIsOneRows[i, k, j, t], 0, Microsoft.SolverFoundation.Common.Rational.PositiveInfinity);
+                                solver.SetBounds(TwoOneIsOneRows[i, k, j, t], -1, Microsoft.SolverFoundation.Common.Rational.PositiveInfinity);
                                 solver.SetCoefficient(TwoOneIsOneRows[i, k, j, t], RVars[i, k, j, t], 2);
                                 solver.SetCoefficient(TwoOneIsOneRows[i, k, j, t], yVars[i, j, t], -1);
                                 solver.SetCoefficient(TwoOneIsOneRows[i, k, j, t], yVars[k, j, t-1], -1);

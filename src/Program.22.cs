@@ -342,20 +342,22 @@ namespace ralvoZa
                     }
                 }
             }
+            double largeNumber = orders.Select(order => order.DeliveryDay).Max() * 2;
             for (int m = 0; m < noOfMachines; m++)
             {
                 for (int t = 0; t < noOfPeriods; t++)
                 {
-                    // The row is sum(y * DeliveryDay) - w >= 0. The period's end day may not
-                    // exceed the due day of the order placed in it. With no order in the slot, the
-                    // sum is 0, so w is capped at 0.
+                    // The row is sum(y * (DeliveryDay - largeNumber)) - w >= -largeNumber. The
+                    // period's end day may not exceed the due day of the order placed in it. With
+                    // no order in the slot, the sum is 0, so w is capped at largeNumber, twice the
+                    // latest delivery day.
                     nameIndex = "deliveryRow(" + m + "," + t + ")";
                     lpSolveSolver.AddRow(nameIndex, out deliveryRowIndice[m, t]);
-                    lpSolveSolver.SetBounds(deliveryRowIndice[m, t], 0, Rational.PositiveInfinity);
+                    lpSolveSolver.SetBounds(deliveryRowIndice[m, t], -largeNumber, Rational.PositiveInfinity);
                     lpSolveSolver.SetCoefficient(deliveryRowIndice[m, t], wVariableIndice[m, t], -1);
                     for (int i = 0; i < noOfOrders; i++)
                     {
-                        lpSolveSolver.SetCoefficient(deliveryRowIndice[m, t], yVariableIndice[i, m, t], orders[i].DeliveryDay);
+                        lpSolveSolver.SetCoefficient(deliveryRowIndice[m, t], yVariableIndice[i, m, t], orders[i].DeliveryDay - largeNumber);
                     }
                 }
             }
@@ -428,9 +430,10 @@ namespace ralvoZa
                     }
                 }
             }
-            // This row is the lower link of r: r + sum over k != i of y_k(t) + sum over k != j of
-            // y_k(t-1) >= 1. When i is in t and j is in t-1, noOverlapRow makes both sums 0, so r
-            // is forced to 1 and the changeover cost is charged.
+            // This row is the lower link of r: r - y_i(t) - y_j(t-1) + sum over k != i of y_k(t) +
+            // sum over k != j of y_k(t-1) >= -1 (>= 0 at t = 0). When i is in t and j is in t-1,
+            // noOverlapRow makes both sums 0, so r is forced to 1 and the changeover cost is
+            // charged. An empty period forces nothing.
             for (int m = 0; m < noOfMachines; m++)
             {
                 for (int t = 0; t < noOfPeriods; t++)
@@ -443,15 +446,14 @@ namespace ralvoZa
                             {
                                 nameIndex = "twoOneIsOneRow(" + i + "," + j + "," + m + "," + t + ")";
                                 lpSolveSolver.AddRow(nameIndex, out twoOneIsOneRowIndice[i, j, m, t]);
-                                lpSolveSolver.SetBounds(twoOneIsOneRowIndice[i, j, m, t], 1, Rational.PositiveInfinity);
+                                lpSolveSolver.SetBounds(twoOneIsOneRowIndice[i, j, m, t], t > 0 ? -1 : 0, Rational.PositiveInfinity);
                                 lpSolveSolver.SetCoefficient(twoOneIsOneRowIndice[i, j, m, t], rVariableIndice[i, j, m, t], 1);
 
                                 for (int k = 0; k < noOfOrders; k++)
                                 {
-                                    if (k != i)
-                                        lpSolveSolver.SetCoefficient(twoOneIsOneRowIndice[i, j, m, t], yVariableIndice[k, m, t], 1);
-                                    if (k != j && t > 0)
-                                        lpSolveSolver.SetCoefficient(twoOneIsOneRowIndice[i, j, m, t], yVariableIndice[k, m, t - 1], 1);
+                                    lpSolveSolver.SetCoefficient(twoOneIsOneRowIndice[i, j, m, t], yVariableIndice[k, m, t], k != i ? 1 : -1);
+                                    if (t > 0)
+                                        lpSolveSolver.SetCoefficient(twoOneIsOneRowIndice[i, j, m, t], yVariableIndice[k, m, t - 1], k != j ? 1 : -1);
                                 }
                             }
                         }

@@ -44,6 +44,7 @@ namespace ralvoZa
       int M = machines.Count;
       double M3 = 10;
       double M1 = 99999;
+      int largeNumber = orders.Select(order => order.DeliveryDay).Max() * 2;
 
       int[,,] x = new int[N, M, T];
       int[,,] y = new int[N, M, T];
@@ -85,9 +86,10 @@ namespace ralvoZa
             solver.AddVariable("z1(" + i + "," + k + "," + j + ")", out z1[i, k, j]);
             solver.AddVariable("z2(" + i + "," + k + "," + j + ")", out z2[i, k, j]);
             // An order may use a period only if the period overlaps the order's window
-            // [ReadyToProcess, DeliveryDay]. Outside the window, x and y are fixed to zero, which
-            // also removes them from the changeover rows.
-            if ((periodEnd >= orderStartTime) && (periodStart <= orderDeliveryTime))
+            // [ReadyToProcess, DeliveryDay]. Outside the window, and in period 0, which ends at the
+            // machine's ready time, x and y are fixed to zero, which also removes them from the
+            // changeover rows.
+            if (j > 0 && (periodEnd >= orderStartTime) && (periodStart <= orderDeliveryTime))
             {
               solver.SetBounds(x[i, k, j], 0, Rational.PositiveInfinity);
               solver.SetBounds(y[i, k, j], 0, 1);
@@ -163,13 +165,13 @@ namespace ralvoZa
 
           //deliveryTime
           solver.AddRow("deliveryTimeRow(" + k + "," + j + ")", out rowDeliveryTime[k, j]);
-          solver.SetBounds(rowDeliveryTime[k, j], 0, Rational.PositiveInfinity);
+          solver.SetBounds(rowDeliveryTime[k, j], -largeNumber, Rational.PositiveInfinity);
           for (int i = 0; i < N; i++)
           {
             // End-of-period time must not exceed the delivery day of the order assigned there: sum
-            // y*DeliveryDay - w >= 0. An idle period (all y = 0) forces w <= 0, so that row only
-            // holds when something runs.
-            solver.SetCoefficient(rowDeliveryTime[k, j], y[i, k, j], orders[i].DeliveryDay);
+            // y*(DeliveryDay - largeNumber) - w >= -largeNumber. An idle period (all y = 0) only
+            // caps w at largeNumber, twice the latest delivery day.
+            solver.SetCoefficient(rowDeliveryTime[k, j], y[i, k, j], orders[i].DeliveryDay - largeNumber);
           }
           solver.SetCoefficient(rowDeliveryTime[k, j], w[k, j], -1);
 
@@ -178,12 +180,12 @@ namespace ralvoZa
           {
             solver.AddRow("startTimeRow(" + k + "," + j + ")", out rowStartTime[k, j]);
             // Start-time row: the ready date of a scheduled order is compared against the previous
-            // period's end. This adds sum y - w(j-1) <= 0, which with 0/1 y means a used slot
-            // needs w(j-1) >= 1.
+            // period's end. This adds sum y*ReadyToProcess - w(j-1) <= 0, so a used slot needs the
+            // previous period to end on or after the order's ready day.
             solver.SetBounds(rowStartTime[k, j], Rational.NegativeInfinity, 0);
             for (int i = 0; i < N; i++)
             {
-              solver.SetCoefficient(rowStartTime[k, j], y[i, k, j], 1);
+              solver.SetCoefficient(rowStartTime[k, j], y[i, k, j], orders[i].ReadyToProcess);
             }
             solver.SetCoefficient(rowStartTime[k, j], w[k, j - 1], -1);
           }
@@ -455,19 +457,20 @@ namespace ralvoZa
         }
       }
 
+      double largeNumber = orders.Select(order => order.DeliveryDay).Max() * 2;
       for (int j = 0; j < M; j++)
       {
         for (int k = 0; k < T; k++)
         {
           solver.AddRow("deliveryRow(" + j + "," + k + ")", out rowDelivery[j, k]);
-          solver.SetBounds(rowDelivery[j, k], 0, Rational.PositiveInfinity);
+          solver.SetBounds(rowDelivery[j, k], -largeNumber, Rational.PositiveInfinity);
           solver.SetCoefficient(rowDelivery[j, k], w[j, k], -1);
           for (int i = 0; i < N; i++)
           {
             // A period's end must not exceed the delivery day of the order placed there. With no
-            // order, w <= 0 conflicts with w >= ReadyToStartDay; this model therefore needs every
-            // machine period to hold exactly one order.
-            solver.SetCoefficient(rowDelivery[j, k], y[i, j, k], orders[i].DeliveryDay);
+            // order, w is only capped at largeNumber, twice the latest delivery day, so a machine
+            // period may stay empty.
+            solver.SetCoefficient(rowDelivery[j, k], y[i, j, k], orders[i].DeliveryDay - largeNumber);
           }
         }
       }

@@ -1,3 +1,6 @@
+using System;
+using System.Globalization;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace ralvoZa.Tests
@@ -11,15 +14,40 @@ namespace ralvoZa.Tests
             string output = ProgramStart.Run("RunRealModel3");
 
             Assert.Contains("Optimal solution found!", output);
-            Assert.Contains("Goal is: 31", output);
+            Assert.Contains("Goal is: 4" + Environment.NewLine, output);
         }
 
-        // RunRealModel2's own rows leave no feasible plan: the solver must not call it optimal.
+        // A machine period may stay empty: neither the delivery rows (RunMachineOptimization4
+        // minimises its lots) nor the changeover rows (RunRealModel1, RunRealModel2) may force an
+        // order into every period.
         [Fact]
-        public void InfeasibleModelIsNotReportedOptimal()
+        public void MachinePeriodsMayStayEmpty()
         {
-            Assert.Contains("Not optimal solution found!", ProgramStart.Run("RunRealModel2"));
+            Assert.Equal(8, Lots(ProgramStart.Run("RunMachineOptimization4")));
+
+            string model1 = ProgramStart.Run("RunRealModel1");
+            Assert.Contains("Optimal solution found!", model1);
+            Assert.InRange(Lots(model1), 1, 4 * 4 - 1);
+
+            Assert.Contains("Optimal solution found!", ProgramStart.Run("RunRealModel2"));
         }
+
+        // In RunMachineOptimization2, period 0 only reaches the machines' ready time, so nothing is
+        // made in it, and a lot of order 2 (ready on day 2) starts after a period that ends by then.
+        [Fact]
+        public void NothingIsMadeBeforeItIsReady()
+        {
+            string output = ProgramStart.Run("RunMachineOptimization2");
+
+            Assert.DoesNotMatch(@"x\(\d+,\d+,0\) = [1-9]", output);
+            foreach (Match lot in Regex.Matches(output, @"y\(2,(\d+),(\d+)\) = 1"))
+            {
+                string previousEnd = "re(" + lot.Groups[1] + "," + (int.Parse(lot.Groups[2].Value) - 1) + ") = ";
+                Assert.InRange(double.Parse(Regex.Match(output, Regex.Escape(previousEnd) + @"(\S+)").Groups[1].Value, CultureInfo.InvariantCulture), 2 - 1e-6, 1e9);
+            }
+        }
+
+        static int Lots(string output) => Regex.Matches(output, @"y\(\d+,\d+,\d+\) = 1\b").Count;
 
         // J4: the Solver Foundation examples.
         [Fact]
