@@ -143,7 +143,7 @@ namespace ralvoZa
                     var _obj = new DeliveryLocation()
                     {
                         Name = dname,
-                        Region = regions[cityIndex],
+                        Region = regions[cityIndex + 1],
                         Latitude = latitudes[cityIndex],
                         Longitude = longitudes[cityIndex]
                     };

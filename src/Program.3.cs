@@ -176,7 +176,7 @@ namespace ralvoZa
                     DeliveryLocation del = new DeliveryLocation
                     {
                         Name = l,
-                        Region = regions[counter],
+                        Region = regions[counter + 1],
                         Latitude = latitudes[counter],
                         Longitude = longitudes[counter]
                     };

@@ -148,18 +148,18 @@ namespace ralvoZa
 
                 // add locations
                 string[] locationNames = { "Shanghai", "Paris", "NY", "Tokyo" };
-                double[] locationLatitues = { 31.2304, 48.8566, 40.7128, 36.5895 };
-                double[] locationLongtides = { 121.4737, 2.3522, 74.0059, 139.6917 };
+                double[] locationLatitues = { 31.2304, 48.8566, 40.7128, 35.6895 };
+                double[] locationLongtides = { 121.4737, 2.3522, -74.0059, 139.6917 };
                 List<DeliveryLocation> locations = new List<DeliveryLocation>();
 
                 for (int i = 0; i < locationNames.Length; i++)
                 {
                     string locationName = locationNames[i];
-                    // Locations are paired with regions by position, so only the first four
-                    // regions are used. The three location arrays must be the same length and no
-                    // longer than the region list.
+                    // Locations are paired with regions by position after the inland region Henan,
+                    // so only the last four regions are used. The three location arrays must be the
+                    // same length and shorter than the region list.
                     DeliveryLocation r = new DeliveryLocation()
-                    { Name = locationName, Region = regions[i], Latitude = locationLatitues[i], Longitude = locationLongtides[i] };
+                    { Name = locationName, Region = regions[i + 1], Latitude = locationLatitues[i], Longitude = locationLongtides[i] };
 
                     locations.Add(r);
                 }

@@ -138,19 +138,19 @@ namespace ralvoZa
 
 
                 string[] deliveryLocationNames = { "Shanghai", "Paris", "NY", "Tokyo" };
-                double[] latitudes = { 31.2304, 48.8566, 40.7128, 36.5895 };
-                double[] longitudes = { 121.4737, 2.3522, 74.0059, 139.6917 };
+                double[] latitudes = { 31.2304, 48.8566, 40.7128, 35.6895 };
+                double[] longitudes = { 121.4737, 2.3522, -74.0059, 139.6917 };
                 List<DeliveryLocation> deliveryLocations = new List<DeliveryLocation>();
                 int cnt = 0;
                 // The names, latitudes and longitudes are matched by position. Each site is paired
-                // with the region at the same index, so the regions array must have at least as
-                // many entries as deliveryLocationNames.
+                // with the region one index further on, past the inland region Henan, so the regions
+                // array must have more entries than deliveryLocationNames.
                 foreach(var dl in deliveryLocationNames)
                 {
                     DeliveryLocation deliveryLocation = new DeliveryLocation()
                     {
                         Name=dl,
-                        Region = regions[cnt],
+                        Region = regions[cnt + 1],
                         Latitude=latitudes[cnt],
                         Longitude=longitudes[cnt],
                     };

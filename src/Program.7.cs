@@ -189,23 +189,23 @@ namespace ralvoZa
                     31.2304,
                     48.8566,
                     40.7128,
-                    36.5895
+                    35.6895
                 };
                 double[] longitudes =
                 {
                     121.4737,
                     2.3522,
-                    74.0059,
+                    -74.0059,
                     139.6917
                 };
 
                 var deliveryLocations = new List<DeliveryLocation>();
-                // The loop goes over the four location names and pairs each with the region at the
-                // same index. Regions must therefore be listed in the same order as the locations,
-                // and there must be at least as many regions as locations.
+                // The loop goes over the four location names and pairs each with the region one
+                // index further on, past the inland region Henan. The regions after it must therefore
+                // be listed in the same order as the locations, with at least one region more.
                 for (int i = 0; i < locationNames.Length; i++)
                 {
-                    var region = regions[i];
+                    var region = regions[i + 1];
                     DeliveryLocation deliveryLocation = new DeliveryLocation
                     {
                         Name = locationNames[i],
@@ -816,7 +816,7 @@ namespace ralvoZa
             double radtheta = (Math.PI * theta / 180);
             double dist;
             dist = Math.Sin(radlat1) * Math.Sin(radlat2) + Math.Cos(radlat1) * Math.Cos(radlat2) * Math.Cos(radtheta);
-            dist = Math.Acos(dist);
+            dist = Math.Acos(Math.Min(dist, 1));
             // The central angle is turned into degrees. One degree is 60 nautical miles, and 60 ×
             // 1.1515 ≈ 69.09 statute miles per degree.
             dist = dist * 180 / Math.PI;

@@ -64,5 +64,16 @@ namespace ralvoZa.Tests
                 Assert.Equal(24 + 60 * 2, db.LineEfficiency.Count());
             }
         }
+
+        [Fact]
+        public void DeliveryLocationsLieInTheirOwnRegions()
+        {
+            UseFreshDatabase();
+            ProgramStart.Run("CreateManyMockData");
+
+            using (var db = new ManufacturingContext())
+                Assert.Equal(new[] { "Shanghai East China", "Paris Europe", "NY USA", "Tokyo Japan" },
+                    db.DeliveryLocations.Include("Region").ToList().OrderBy(d => d.Id).Select(d => d.Name + " " + d.Region.Name));
+        }
     }
 }
