@@ -213,9 +213,9 @@ namespace ralvoZa
                     //so as to identify the lower position
                     int lowerPos = ~pos;
                     // The complement of a negative BinarySearch result is the first entry greater
-                    // than the random value. Stepping back one picks the entry below it, and a
-                    // value below the first entry clamps to index 0.
-                    pos = lowerPos > 0 ? lowerPos - 1 : 0;
+                    // than the random value. Its band, above the cumulative value before it, holds
+                    // the value, so it is picked; a value past the last entry takes the last.
+                    pos = lowerPos < maxSearchPosition ? lowerPos : maxSearchPosition - 1;
                     ans.Add(curChromFitness[pos].Key);
                 }
             }

@@ -1,7 +1,9 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Xunit;
 
 namespace ralvoZa.Tests
@@ -82,6 +84,28 @@ namespace ralvoZa.Tests
             Assert.Equal(new[] { 0, 1, 4 }, plan.Select(p => p.StartDate));
             Assert.Equal(new[] { 0, 0, 1 }, plan.Select(p => p.selectedMachine.Id));
             Assert.Equal(2 + 10 + 4 * 2, fitness);
+        }
+
+        [Fact]
+        public void SelectionPicksTheChromosomeWhoseBandHoldsTheDraw()
+        {
+            // Fitness 2, 3 and 5 accumulate to the shares 0.4, 0.75 and 1.0 (EvaluateFitness), so
+            // the bands are [0, 0.4], (0.4, 0.75] and (0.75, 1]. The seeded Random draws 0.489 and
+            // 0.794 first: the second and the third chromosome.
+            var ga = new GAProcessor2<object>(null, null, null);
+            var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            var field = ga.GetType().GetField("curChromFitness", flags);
+            var shares = (IList)Activator.CreateInstance(field.FieldType);
+            var pair = field.FieldType.GetGenericArguments()[0];
+            var chromosomes = new[] { 0.4, 0.75, 1.0 }.Select(share => {
+                var c = Activator.CreateInstance(pair.GetGenericArguments()[0], 0);
+                shares.Add(Activator.CreateInstance(pair, c, share));
+                return c;
+            }).ToList();
+            field.SetValue(ga, shares);
+
+            var picked = (IList)ga.GetType().GetMethod("MakeSelection", flags).Invoke(ga, new object[] { 2 });
+            Assert.Equal(new[] { 1, 2 }, picked.Cast<object>().Select(c => chromosomes.IndexOf(c)));
         }
     }
 }
