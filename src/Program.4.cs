@@ -147,10 +147,10 @@ namespace ralvoZa
                 foreach (var dln in deliveryLocationNames)
                 {
                     // index3 walks the parallel name, latitude and longitude arrays. Location i
-                    // also takes regions[i], so Shanghai gets "Henan" and Paris gets "East China".
-                    // All three arrays must stay the same length, and no longer than the regions
-                    // list.
-                    DeliveryLocation deliveryLocation = new DeliveryLocation() { Name = dln, Region = regions[index3], Latitude = latitudes[index3], Longitude = longitudes[index3] };
+                    // also takes regions[i + 1], past the inland region Henan, so Shanghai gets
+                    // "East China" and Paris gets "Europe". All three arrays must stay the same
+                    // length, and shorter than the regions list.
+                    DeliveryLocation deliveryLocation = new DeliveryLocation() { Name = dln, Region = regions[index3 + 1], Latitude = latitudes[index3], Longitude = longitudes[index3] };
                     deliveryLocations.Add(deliveryLocation);
                     index3++;
                 }

@@ -227,14 +227,14 @@ namespace ralvoZa
                 List<DeliveryLocation> deliveryLocations = new List<DeliveryLocation>();
 
                 // Delivery locations are paired by index with the lat/long arrays and take the
-                // first regions: Shanghai gets Henan and Paris gets East China. The arrays must
-                // stay the same length.
+                // regions after the inland region Henan: Shanghai gets East China and Paris gets
+                // Europe. The arrays must stay the same length.
                 for (int i = 0; i < deliveryNames.Length; i++)
                 {
                     var location = new DeliveryLocation()
                     {
                         Name = deliveryNames[i],
-                        Region = regionList[i],
+                        Region = regionList[i + 1],
                         Latitude = latitudes[i],
                         Longitude = longitudes[i]
 
